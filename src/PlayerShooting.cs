@@ -74,7 +74,7 @@ public class PlayerShooting : MonoBehaviour
         ShootCooldowns(); //reduce the shoot time left
 
         // Holding fire shoots again each time the current gun's cooldown reaches zero.
-        if (Input.GetButton(inputNames[2])) //if the player is pressing the shoot button
+        if (Input.GetButton(inputNames[2]) && playerDis.canShoot) //if the player is pressing the shoot button
         {
             switch(shootType) //each bullet type has their own reload, sfx, offsets, statistics
             {
