@@ -52,8 +52,8 @@ public class InputManager : MonoBehaviour
                 Destroy(player2Portrait);
             } else
             {
-                // With two players only player2 is added here, so players holds player1 only if it
-                // was already filled in the inspector.
+                // With two players both ships are added.
+                players.Add(player1);
                 players.Add(player2);
                 players.TrimExcess();
             }
