@@ -91,7 +91,7 @@ static class Program
         }
         var enemies = Engine.SceneObjects().Where(go => go.tag == "Enemy").Select(go => go.name.Replace("(Clone)", ""));
         text += $" | enemies: {string.Join(", ", enemies)}";
-        text += $" | end screen {(scene.endScreen && scene.endScreen.activeSelf ? "shows" : "hidden")}";
+        text += $" | end screen {(scene.endScreen.activeSelf ? "shows" : "hidden")}";
         text += $" | skybox {RenderSettings.skybox.name} at {RenderSettings.skybox.GetFloat("_Rotation"):F2}";
         text += $" | background at {scene.background.transform.position}"
             + $" offsets {scene.cloudsX.GetComponent<Renderer>().material.GetTextureOffset("_MainTex")}"
