@@ -75,7 +75,7 @@ namespace UnityEngine
             {
                 Camera.current = camera;
                 foreach (var renderer in Live<Renderer>())
-                    Send(renderer.gameObject, "OnWillRenderObject");
+                    renderer.gameObject.SendMessage("OnWillRenderObject", null);
                 foreach (var b in Live<MonoBehaviour>().Where(Runs))
                     Call(b, "OnRenderObject");
                 Camera.current = null;
@@ -138,15 +138,8 @@ namespace UnityEngine
 
         static void Both(Collider a, Collider b, string message, Func<Collider, object> about)
         {
-            Send(a.gameObject, message, about(b));
-            Send(b.gameObject, message, about(a));
-        }
-
-        static void Send(GameObject go, string message, object value = null)
-        {
-            foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour b)
-                    Call(b, message, value);
+            a.gameObject.SendMessage(message, about(b));
+            b.gameObject.SendMessage(message, about(a));
         }
 
         /// <summary>Calls the script's method of that name, private or public, if it has one.</summary>
