@@ -38,8 +38,9 @@ public class GameScene
         camera = Make("Main Camera", null, new Vector3(0, 0, -10));
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraShake>();
-        camera.AddComponent<PixelPerfectCamera>().retroSnap = true;
-        camera.GetComponent<PixelPerfectCamera>().assetsPixelsPerUnit = 16;
+        var pixelPerfect = camera.AddComponent<PixelPerfectCamera>();
+        pixelPerfect.retroSnap = true;
+        pixelPerfect.assetsPixelsPerUnit = 16;
 
         // InputManager comes before the ships, so that its Start runs before theirs.
         inputManager = Make("InputManager").AddComponent<InputManager>();
