@@ -39,6 +39,8 @@ public class MobLaser : MonoBehaviour
     // How often the boss charges up and shoots its laser.
     public float cooldown;
     float currentCooldown;
+    // The running cooldown sequence, so the next one can stop it.
+    Coroutine laserCycle;
 
     public GameObject explosion;
     public AudioClip clip;
@@ -68,8 +70,9 @@ public class MobLaser : MonoBehaviour
             if (currentCooldown <= 0)
             {
                 currentCooldown = cooldown;
-                StopCoroutine(LowerSpeed());
-                StartCoroutine(LowerSpeed());
+                if (laserCycle != null)
+                    StopCoroutine(laserCycle);
+                laserCycle = StartCoroutine(LowerSpeed());
             }
             // Countsdown before recharging the laser and slowing down
             // for being in front of the player again.

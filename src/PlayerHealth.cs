@@ -23,6 +23,7 @@ public class PlayerHealth : MonoBehaviour
     public GameObject explosion; //a two explosion gameobject spawn that explodes when the player dies
 
     private bool isDead; //is player dead and not useable
+    private Coroutine redFade; //the running red health transition, so a new hit can stop it
     
     /// <summary>
     /// INPUTMANAGER must already be set, so InputManager.Start has to run before this.
@@ -87,16 +88,15 @@ public class PlayerHealth : MonoBehaviour
     {
         if(healthBar != null)
         {
-            // A fresh enumerator is passed here, so this does not stop a red-bar fade already
-            // running.
-            StopCoroutine(LowerRedHealth(null, 0));
+            if (redFade != null)
+                StopCoroutine(redFade);
             // For example 70 of 100 health gives a fill of 0.7.
             float healthPercent = (float)health / (float)maxHealth;
 
             var healths = healthBar.GetComponentsInChildren<Image>();
             healths[3].fillAmount = healthPercent;
             
-            StartCoroutine(LowerRedHealth(healths[2], healthPercent));
+            redFade = StartCoroutine(LowerRedHealth(healths[2], healthPercent));
         }
     }
 

@@ -19,6 +19,7 @@ public class PlayerMovement : MonoBehaviour //manages player movement
     public GameObject thrusterEffect; //the fire behind the thrusters
     public float thrusterMultiplier; //the thruster affect
     private bool resettingThrusters; //a coroutine for thrusters called
+    private Coroutine thrusterReset; //the running thruster reset, so moving again can stop it
 
     void Start()
     {
@@ -47,7 +48,8 @@ public class PlayerMovement : MonoBehaviour //manages player movement
         //makes the thrusters go up and down depending on movemnet
         if (Input.GetAxisRaw(inputNames[1]) != 0f) //if the player is moving
         {
-            StopCoroutine(ResetThrusters(0)); //dont reset the thrusters
+            if (thrusterReset != null)
+                StopCoroutine(thrusterReset); //dont reset the thrusters
             resettingThrusters = false; //tell the game its not resetting
 
             
@@ -79,7 +81,7 @@ public class PlayerMovement : MonoBehaviour //manages player movement
                 thrusterAngleX = thrusterAngleX > 180 ? thrusterAngleX - 360 : thrusterAngleX;
 
 
-                StartCoroutine(ResetThrusters(thrusterAngleX)); //and reset the thrusters to its normal position slowly
+                thrusterReset = StartCoroutine(ResetThrusters(thrusterAngleX)); //and reset the thrusters to its normal position slowly
 
             }
         }

@@ -35,6 +35,7 @@ public class PlayerShooting : MonoBehaviour
 
     private PlayerDisease playerDis; //player diseased script reference
     private RectTransform weaponDisplay; //weapon display for mega-porgression (rocket progression)
+    private Coroutine weaponSlide; //the running weapon UI slide, so a new switch can stop it
     
     public GameObject arms; //the left/right arms that the player has
 
@@ -157,10 +158,9 @@ public class PlayerShooting : MonoBehaviour
                 weaponDisplay.anchoredPosition = new Vector2(0, 0); //reset the UI
                 shootType = 0; //and set the shoot type back to zero
             }
-            // A fresh enumerator is passed, so an older slide may still be running and writing the
-            // position.
-            StopCoroutine(MoveWeaponUI());
-            StartCoroutine(MoveWeaponUI());
+            if (weaponSlide != null)
+                StopCoroutine(weaponSlide);
+            weaponSlide = StartCoroutine(MoveWeaponUI());
         }
     }
     

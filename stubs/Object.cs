@@ -209,8 +209,8 @@ namespace UnityEngine
             return coroutine;
         }
 
-        /// <summary>Stops only a coroutine that runs this same enumerator object.</summary>
-        public void StopCoroutine(IEnumerator routine) => Engine.coroutines.RemoveAll(c => c.routine == routine);
+        /// <summary>Stops the coroutine that StartCoroutine returned.</summary>
+        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
     }
 
     public sealed class Coroutine
