@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs of the game, played through the start's game scene on the engine stand-in. The tests of
+/// What the game does, played through the example's game scene on the engine stand-in. The tests of
 /// one class run one at a time, as the engine's world is shared.
 /// </summary>
 public class GameTests
