@@ -1,4 +1,4 @@
-// The start: does the host's part that Unity plays. It loads the game scene for 1 or 2 players and
+// The host: does the part that Unity plays. It loads the game scene for 1 or 2 players and
 // runs frames with the input typed on standard input, one line at a time:
 //   FRAMES NAME[=VALUE] ...   hold those buttons and axes (at VALUE, else 1) for FRAMES frames
 //   skybox I                  pick skybox I in the dropdown
