@@ -58,9 +58,9 @@ public class BasicEnemy : MonoBehaviour
     }
 
     // Used to handle the dealing and taking of damage.
-    public void TakeDamage(int a)
+    public void TakeDamage(int amount)
     {
-        health -= a;
+        health -= amount;
 
         // Plays an explosion sound clip, spawns an explosion and deletes the enemy.
         if (health <= 0)

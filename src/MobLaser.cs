@@ -94,9 +94,9 @@ public class MobLaser : MonoBehaviour
 
     // Deletes the mob once its health reaches zero with
     // some flashy explosions and an audio clip too.
-    public void TakeDamage(int a)
+    public void TakeDamage(int amount)
     {
-        health -= a;
+        health -= amount;
 
         if (health <= 0)
         {

@@ -93,9 +93,9 @@ public class MobTurret : MonoBehaviour
         }
     }
 
-    public void TakeDamage(int a)
+    public void TakeDamage(int amount)
     {
-        health -= a;
+        health -= amount;
 
         if (health <= 0)
         {

@@ -40,14 +40,14 @@ public class PlayerHealth : MonoBehaviour
     }
     
     /// <summary>
-    /// A negative a shakes the camera unless b is true. Health is clamped after the bar update, so
-    /// the bar can briefly show above full.
+    /// A negative amount shakes the camera unless noShake is true. Health is clamped after the bar
+    /// update, so the bar can briefly show above full.
     /// </summary>
-    public void ModifyHealth(int a, bool b = false) //main method to modify health, can be negative or possitive health number, b determines if it could shake camera or not
+    public void ModifyHealth(int amount, bool noShake = false) //main method to modify health, can be negative or possitive health number, noShake determines if it could shake camera or not
     {
-        if(a < 0 && b == false) //if the number was negative, and the b bool is false, shake the camera
+        if(amount < 0 && noShake == false) //if the number was negative, and the noShake bool is false, shake the camera
             CameraShake.Shake(0.1f, 0.1f);
-        health += a; //add health
+        health += amount; //add health
         UpdateHealthBar(); //update healthbar
 
         if(health >= maxHealth) //if health is above max, set the health to max
@@ -101,9 +101,10 @@ public class PlayerHealth : MonoBehaviour
     }
 
     /// <summary>
-    /// The loop takes about ten frames to fade from the start fill to x, after a 0.1 second wait.
+    /// The loop takes about ten frames to fade from the start fill to targetFill, after a 0.1 second
+    /// wait.
     /// </summary>
-    public IEnumerator LowerRedHealth(Image img, float x) //make the red health transition
+    public IEnumerator LowerRedHealth(Image img, float targetFill) //make the red health transition
     {
         if (charFace != null)
             charFace.sprite = damagedFace; //set damaged face incase player is still alive (Update is in the case the player died)
@@ -112,10 +113,10 @@ public class PlayerHealth : MonoBehaviour
         float start = img.fillAmount;
         for(float i = 0; i < 1; i += 0.1f)
         {
-            img.fillAmount = Mathf.Lerp(start, x, i);
+            img.fillAmount = Mathf.Lerp(start, targetFill, i);
             yield return new WaitForEndOfFrame();
         }
-        img.fillAmount = x;
+        img.fillAmount = targetFill;
         // The low face shows at 30 health or less, whatever maxHealth is.
         if (health <= 30)
         {

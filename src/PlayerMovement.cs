@@ -115,12 +115,12 @@ public class PlayerMovement : MonoBehaviour //manages player movement
     /// <summary>
     /// Brings the tilt back to level over about ten frames while keeping its sign.
     /// </summary>
-    private IEnumerator ResetThrusters(float x) //the coroutine for resetting the thrusters
+    private IEnumerator ResetThrusters(float startAngle) //the coroutine for resetting the thrusters
     {
         for (float i = 0; i < 1; i += 0.1f)
         {
-            float smoothVal = Mathf.Lerp(Mathf.Abs(x), 0, i);
-            if (x < 0)
+            float smoothVal = Mathf.Lerp(Mathf.Abs(startAngle), 0, i);
+            if (startAngle < 0)
             {
                 thrusters.transform.localEulerAngles = new Vector3(smoothVal * -1, 0, 0);
             } else
