@@ -42,7 +42,7 @@ public class Bullet : MonoBehaviour
     {
         //if gameobject is an enemy
         //go to the gameobject with enemy tag, take the method TakeDamage with the damage the bullet should be doing
-        if (other.tag.ToString() == "Enemy") 
+        if (other.tag == "Enemy") 
         {
             other.gameObject.SendMessage("TakeDamage", damage);
             // The explosion is placed at z = -1 so it draws in front of the playfield.

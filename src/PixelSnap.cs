@@ -47,7 +47,7 @@ public class PixelSnap : MonoBehaviour
 
         // Screen pixels per world unit. For example, pixelHeight 720 and orthographicSize 5 give
         // 72, so one screen pixel is about 0.0139 units.
-        var pixelScale = (float)cam.pixelHeight / (2f * cam.orthographicSize);
+        var pixelScale = cam.pixelHeight / (2f * cam.orthographicSize);
         var ppuUnit = 1f / pixelScale;
 
         // Snapping works relative to the camera, so the grid moves along with it.

@@ -91,7 +91,7 @@ public class PlayerHealth : MonoBehaviour
             if (redFade != null)
                 StopCoroutine(redFade);
             // For example 70 of 100 health gives a fill of 0.7.
-            float healthPercent = (float)health / (float)maxHealth;
+            float healthPercent = (float)health / maxHealth;
 
             var healths = healthBar.GetComponentsInChildren<Image>();
             healths[3].fillAmount = healthPercent;
