@@ -34,10 +34,9 @@ public class MobLandmine : MonoBehaviour
     // targeting, waits for a brief interval and damages all hit enemies.
     IEnumerator LandmineCountdown()
     {
-        List<GameObject> targets = new List<GameObject>();
         // The volume's own list is used, so players who leave during the delay are skipped.
         // MobVolumeTargets must be on this object.
-        targets = gameObject.GetComponent<MobVolumeTargets>().TargetList;
+        List<GameObject> targets = gameObject.GetComponent<MobVolumeTargets>().TargetList;
 
         yield return new WaitForSeconds(delay);
 

@@ -38,7 +38,7 @@ public class MobSpawner : MonoBehaviour
     {
         // The int Random.Range excludes its max, so the index stays in bounds, but an empty array
         // throws. The y offset is a whole number from -1 to 4, and z is always 0.
-        var randomSet = Instantiate(possibleSpawns[Random.Range(0, possibleSpawns.Length)],
+        Instantiate(possibleSpawns[Random.Range(0, possibleSpawns.Length)],
                 new Vector3(transform.position.x, transform.position.y + Random.Range(-1, 5)), Quaternion.identity);
     }
 }

@@ -167,7 +167,7 @@ public class MobTurret : MonoBehaviour
     {
         // The pivot's x Euler angle (0–360), which LookAt sets, becomes the bullet's z rotation.
         // That heading matters for bullets that travel along their local right.
-        GameObject bulletShot = Instantiate(
+        Instantiate(
             bulletPrefab,
             pivot.position,
             Quaternion.Euler(0, 0, pivot.eulerAngles.x)
