@@ -78,7 +78,7 @@ public class BasicEnemy : MonoBehaviour
     {
         // The bullet spawns unrotated, so its direction comes from the bullet's own movement along
         // its local right.
-        Instantiate(bullet, bulletPivot.position, Quaternion.Euler(0, 0, 0));
+        Instantiate(bullet, bulletPivot.position, Quaternion.identity);
     }
 
 
